@@ -109,21 +109,21 @@ namespace LocationManagerLLDPConsoleWin
                 case 1:
                     // 1 = Unknown - just default to Text representation
                 case 2:
-                    // 2 = Default text string... IEEE 892.1AR-2009 Standard Specification: 
+                    // 2 = Default text string... IEEE 802.1AB-2009 Standard Specification: 
                 case 3:
-                    // 3 = Interface Alias... IEEE 892.1AR-2009 Standard Specification: 
+                    // 3 = Interface Alias... IEEE 802.1AB-2009 Standard Specification: 
                 case 6:
-                    // 6 = Network Address... IEEE 892.1AR-2009 Standard Specification
+                    // 6 = Network Address... IEEE 802.1AB-2009 Standard Specification
                 case 7:
-                    // 7 = Name of device... IEEE 892.1AR-2009 Standard Specification: 
+                    // 7 = Name of device... IEEE 802.1AB-2009 Standard Specification: 
                     result = GetTextValueString(infrastructureIdValue);
                     break;
                 case 4:
-                    // 4 = MAC Address... IEEE 892.1AR-2009 Standard Specification
+                    // 4 = MAC Address... IEEE 802.1AB-2009 Standard Specification
                     result = GetMacAddressString(infrastructureIdValue);
                     break;
                 case 5:
-                    // 5 = IPv4 Address... IEEE 892.1AR-2009 Standard Specification: 
+                    // 5 = IPv4 Address... IEEE 802.1AB-2009 Standard Specification: 
                     result = GetIpAddressString(infrastructureIdValue);
                     break;
                 default:
@@ -144,21 +144,21 @@ namespace LocationManagerLLDPConsoleWin
                 case 1:
                     // 1 = Unknown - just default to Text representation
                 case 2:
-                    // 2 = Default text string... IEEE 892.1AR-2009 Standard Specification: 
+                    // 2 = Default text string... IEEE 802.1AB-2009 Standard Specification: 
                 case 5:
-                    // 5 = Interface Alias... IEEE 892.1AR-2009 Standard Specification: 
+                    // 5 = Interface Alias... IEEE 802.1AB-2009 Standard Specification: 
                 case 6:
-                    // 6 = Network Address... IEEE 892.1AR-2009 Standard Specification
+                    // 6 = Network Address... IEEE 802.1AB-2009 Standard Specification
                 case 7:
-                    // 7 = Name of device... IEEE 892.1AR-2009 Standard Specification: 
+                    // 7 = Name of device... IEEE 802.1AB-2009 Standard Specification: 
                     result = GetTextValueString(portIdValue);
                     break;
                 case 3:
-                    // 3 = MAC Address... IEEE 892.1AR-2009 Standard Specification
+                    // 3 = MAC Address... IEEE 802.1AB-2009 Standard Specification
                     result = GetMacAddressString(portIdValue);
                     break;
                 case 4:
-                    // 4 = IPv4 Address... IEEE 892.1AR-2009 Standard Specification: 
+                    // 4 = IPv4 Address... IEEE 802.1AB-2009 Standard Specification: 
                     result = GetIpAddressString(portIdValue);
                     break;
                 default:
